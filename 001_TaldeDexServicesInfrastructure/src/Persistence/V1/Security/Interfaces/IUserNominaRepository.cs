@@ -1,0 +1,18 @@
+using TaldeDex.Services.Domain.V2.Modules.Security.DTO;
+using System.Threading.Tasks;
+
+namespace TaldeDex.Services.Infrastructure.Persistence.V1.Security.Interfaces
+{
+    /// <summary>
+    /// Interface for UserNomina repository operations.
+    /// </summary>
+    public interface IUserNominaRepository
+    {
+        /// <summary>
+        /// Returns null when no user matches the identification. The DTO comes from the V2 domain
+        /// namespace.
+        /// </summary>
+        Task<UserNominaDTO?> GetByIdentificationAsync(string identification);
+    }
+
+}

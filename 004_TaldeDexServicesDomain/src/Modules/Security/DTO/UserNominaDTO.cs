@@ -1,0 +1,19 @@
+using TaldeDex.Services.Domain.Modules.Employees.DTO;
+using System.Text.Json.Serialization;
+
+namespace TaldeDex.Services.Domain.Modules.Security.DTO
+{
+    /// <summary>
+    /// Employee fields plus credentials and role. The System.Text.Json using has no effect here,
+    /// because no attribute is applied.
+    /// </summary>
+    public class UserNominaDTO : BaseEmployeeDTO
+    {
+        public string? Password { get; set; }
+        /// <summary>
+        /// RoleId is a bool?, and it lines up with Employee.RoleId, which maps to the CodigoRol
+        /// column.
+        /// </summary>
+        public bool? RoleId { get; set; }
+    }
+}
