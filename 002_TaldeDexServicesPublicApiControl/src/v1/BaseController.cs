@@ -1,6 +1,6 @@
 using Microsoft.AspNetCore.Mvc;
 using TaldeDex.Services.Core.Domain;
-using TaldeDex.Services.Domain.V1.Modules.Security.DTO;
+using TaldeDex.Services.Domain.Modules.Security.DTO;
 
 namespace TaldeDex.Services.PublicApi.Controllers.v1;
 

@@ -3,7 +3,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using TaldeDex.Services.Application.V1.Modules.Employees.Interface;
 using TaldeDex.Services.Core.Domain;
-using TaldeDex.Services.Domain.V1.Modules.Employees.DTO;
+using TaldeDex.Services.Domain.Modules.Employees.DTO;
 
 namespace TaldeDex.Services.PublicApi.Controllers.v1;
 

@@ -1,7 +1,7 @@
 using Asp.Versioning;
 using Microsoft.AspNetCore.Mvc;
 using TaldeDex.Services.Application.V1.Modules.Security.Interface;
-using TaldeDex.Services.Domain.V1.Modules.Security.DTO;
+using TaldeDex.Services.Domain.Modules.Security.DTO;
 
 namespace TaldeDex.Services.PublicApi.Controllers.V1;
 

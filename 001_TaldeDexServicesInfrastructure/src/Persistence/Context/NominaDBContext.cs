@@ -2,9 +2,9 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using Microsoft.Extensions.Configuration;
 using TaldeDex.Services.Core.Common.Interfaces;
-using TaldeDex.Services.Domain.V1.Modules.Employees.Entities;
-using TaldeDex.Services.Domain.V1.Modules.Security.Entities;
-using TaldeDex.Services.Domain.V1.Modules.Vacations.Entities;
+using TaldeDex.Services.Domain.Modules.Employees.Entities;
+using TaldeDex.Services.Domain.Modules.Security.Entities;
+using TaldeDex.Services.Domain.Modules.Vacations.Entities;
 using System;
 
 
@@ -89,6 +89,10 @@ namespace TaldeDex.Services.Infrastructure.Persistence.Context
         public DbSet<SecurityTokens> SecurityTokens { get; set; }
 
         public DbSet<Holiday> Holidays { get; set; }
+
+        public DbSet<EmployeeFamily> EmployeeFamily { get; set; }
+
+        public DbSet<ConfigurationSetting> ConfigurationSetting { get; set; }
     }
 
 }

@@ -1,4 +1,4 @@
-using TaldeDex.Services.Domain.V1.Modules.Security.Entities;
+using TaldeDex.Services.Domain.Modules.Security.Entities;
 using System.Threading.Tasks;
 
 namespace TaldeDex.Services.Infrastructure.SecurityAccessServices.Interfaces

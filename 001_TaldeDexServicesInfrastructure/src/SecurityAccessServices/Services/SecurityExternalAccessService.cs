@@ -1,5 +1,5 @@
 using TaldeDex.Services.Core.Common.Interfaces;
-using TaldeDex.Services.Domain.V1.Modules.Security.Entities;
+using TaldeDex.Services.Domain.Modules.Security.Entities;
 using TaldeDex.Services.Infrastructure.SecurityAccessServices.Interfaces;
 using Newtonsoft.Json;
 

@@ -1,4 +1,4 @@
-using TaldeDex.Services.Domain.V1.Modules.Notifications.Entities;
+using TaldeDex.Services.Domain.Modules.Notifications.Entities;
 using System.Threading.Tasks;
 
 namespace TaldeDex.Services.Infrastructure.NotificationServices.EmailNotification.Interface

@@ -42,11 +42,9 @@ namespace TaldeDex.Services.Domain.Modules.Employees.Entities
         public bool HasCatastrophicIllness { get; set; }
 
         /// <summary>
-        /// The ForeignKey attribute on each id property and the one on the matching navigation
-        /// property must name each other. If they point elsewhere, the model builder rejects the
-        /// mapping or maps the key wrongly.
+        /// Each lookup id is tied to its navigation by the ForeignKey attribute on the navigation
+        /// property below.
         /// </summary>
-        [ForeignKey("ConfigurationSetting")]
         [Column("Sexo")]
         public int? GenderId { get; set; }
 
@@ -56,11 +54,9 @@ namespace TaldeDex.Services.Domain.Modules.Employees.Entities
         [Column("GradoDiscapacidad")]
         public decimal? DisabilityDegree { get; set; }
 
-        [ForeignKey("ConfigurationSetting")]
         [Column("CodigoRelacionFamiliar")]
         public int? FamilyRelationshipId { get; set; }
 
-        [ForeignKey("ConfigurationSetting")]
         [Column("CodigoEstadoCivil")]
         public int? MaritalStatusId { get; set; }
 

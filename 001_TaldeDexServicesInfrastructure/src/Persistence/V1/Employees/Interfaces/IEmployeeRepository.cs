@@ -1,4 +1,4 @@
-using TaldeDex.Services.Domain.V1.Modules.Employees.DTO;
+using TaldeDex.Services.Domain.Modules.Employees.DTO;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

@@ -1,9 +1,9 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using TaldeDex.Services.Core.Common.Interfaces;
-using TaldeDex.Services.Domain.V1.Modules.Employees.Entities;
+using TaldeDex.Services.Domain.Modules.Employees.Entities;
 using TaldeDex.Services.Infrastructure.Persistence.Context;
-using TaldeDex.Services.Domain.V1.Modules.Employees.DTO;
+using TaldeDex.Services.Domain.Modules.Employees.DTO;
 using TaldeDex.Services.Infrastructure.Persistence.V1.Employees.Interfaces;
 
 namespace TaldeDex.Services.Infrastructure.Persistence.V1.Employees.Repository;

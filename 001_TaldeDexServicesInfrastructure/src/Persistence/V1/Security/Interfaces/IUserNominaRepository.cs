@@ -1,4 +1,4 @@
-using TaldeDex.Services.Domain.V2.Modules.Security.DTO;
+using TaldeDex.Services.Domain.Modules.Security.DTO;
 using System.Threading.Tasks;
 
 namespace TaldeDex.Services.Infrastructure.Persistence.V1.Security.Interfaces

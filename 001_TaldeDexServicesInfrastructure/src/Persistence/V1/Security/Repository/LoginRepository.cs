@@ -1,7 +1,7 @@
 using TaldeDex.Services.Core.Common.Interfaces;
-using TaldeDex.Services.Domain.V1.Modules.Employees.Entities;
-using TaldeDex.Services.Domain.V1.Modules.Security.DTO;
-using TaldeDex.Services.Domain.V1.Modules.Security.Entities;
+using TaldeDex.Services.Domain.Modules.Employees.Entities;
+using TaldeDex.Services.Domain.Modules.Security.DTO;
+using TaldeDex.Services.Domain.Modules.Security.Entities;
 using TaldeDex.Services.Infrastructure.Persistence.Context;
 using TaldeDex.Services.Infrastructure.Persistence.V1.Security.Interfaces;
 using Microsoft.EntityFrameworkCore;

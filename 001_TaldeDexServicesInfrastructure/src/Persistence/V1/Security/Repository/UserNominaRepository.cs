@@ -1,7 +1,7 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
-using TaldeDex.Services.Domain.V1.Modules.Employees.Entities;
-using TaldeDex.Services.Domain.V2.Modules.Security.DTO;
+using TaldeDex.Services.Domain.Modules.Employees.Entities;
+using TaldeDex.Services.Domain.Modules.Security.DTO;
 using TaldeDex.Services.Infrastructure.Persistence.Context;
 using TaldeDex.Services.Infrastructure.Persistence.V1.Security.Interfaces;
 

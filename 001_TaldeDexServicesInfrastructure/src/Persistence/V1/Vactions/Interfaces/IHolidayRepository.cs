@@ -1,4 +1,4 @@
-using TaldeDex.Services.Domain.V1.Modules.Vacations.DTO;
+using TaldeDex.Services.Domain.Modules.Vacations.DTO;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

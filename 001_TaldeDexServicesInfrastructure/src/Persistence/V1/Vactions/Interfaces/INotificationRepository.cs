@@ -1,5 +1,5 @@
-using TaldeDex.Services.Domain.V1.Modules.Vacations.DTO;
-using TaldeDex.Services.Domain.V1.Modules.Vacations.Entities;
+using TaldeDex.Services.Domain.Modules.Vacations.DTO;
+using TaldeDex.Services.Domain.Modules.Vacations.Entities;
 using System.Threading.Tasks;
 
 namespace TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Interfaces
@@ -14,9 +14,9 @@ namespace TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Interfaces
         string StatusCode { get; set; }
         /// <summary>
         /// Renders a model with the template selected by templateCode and returns the HTML together
-        /// with the template name.
+        /// with the template subject.
         /// </summary>
-        Task<(string Html, string TemplateName)> GenerateVacationRequestHtmlWithRazorAsync<T>(T model, string templateCode);
+        Task<(string HtmlBody, string Subject)> GenerateVacationRequestHtmlWithRazorAsync<T>(T model, string templateCode);
         Task<EmailHeaderNotificationDTO> InsertEmailHeaderNotificationAsync(EmailHeaderNotificationDTO emailHeaderNotificationDTO);
     }
 }

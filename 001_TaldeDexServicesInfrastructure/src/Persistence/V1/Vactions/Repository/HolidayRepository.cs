@@ -1,8 +1,8 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using TaldeDex.Services.Core.Common.Interfaces;
-using TaldeDex.Services.Domain.V1.Modules.Vacations.DTO;
-using TaldeDex.Services.Domain.V1.Modules.Vacations.Entities;
+using TaldeDex.Services.Domain.Modules.Vacations.DTO;
+using TaldeDex.Services.Domain.Modules.Vacations.Entities;
 using TaldeDex.Services.Infrastructure.Persistence.Context;
 using TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Interfaces;
 

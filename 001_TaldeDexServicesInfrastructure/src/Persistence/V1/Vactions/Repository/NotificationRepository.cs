@@ -1,12 +1,12 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using TaldeDex.Services.Core.Common.Interfaces;
-using TaldeDex.Services.Domain.V1.Modules.Vacations.DTO;
-using TaldeDex.Services.Domain.V1.Modules.Vacations.Entities;
+using TaldeDex.Services.Domain.Modules.Vacations.DTO;
+using TaldeDex.Services.Domain.Modules.Vacations.Entities;
 using TaldeDex.Services.Infrastructure.Persistence.Context;
 using TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Interfaces;
 using TaldeDex.Services.Infrastructure.NotificationServices.EmailNotification.Interface;
-using TaldeDex.Services.Domain.V1.Modules.Notifications.Entities;
+using TaldeDex.Services.Domain.Modules.Notifications.Entities;
 
 namespace TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Repository
 {

@@ -4,10 +4,10 @@ using Microsoft.EntityFrameworkCore;
 using TaldeDex.Services.Core.Common.Interfaces;
 using TaldeDex.Services.Infrastructure.Persistence.Context;
 using TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Interfaces;
-using TaldeDex.Services.Domain.V1.Modules.Vacations.DTO;
-using TaldeDex.Services.Domain.V1.Modules.Vacations.Entities;
-using TaldeDex.Services.Domain.V1.Modules.Employees.DTO;
-using TaldeDex.Services.Domain.V1.Modules.Employees.Entities;
+using TaldeDex.Services.Domain.Modules.Vacations.DTO;
+using TaldeDex.Services.Domain.Modules.Vacations.Entities;
+using TaldeDex.Services.Domain.Modules.Employees.DTO;
+using TaldeDex.Services.Domain.Modules.Employees.Entities;
 
 namespace TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Repository
 {

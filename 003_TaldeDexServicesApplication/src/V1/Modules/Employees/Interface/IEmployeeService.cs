@@ -1,5 +1,5 @@
 using TaldeDex.Services.Core.Domain;
-using TaldeDex.Services.Domain.V1.Modules.Employees.DTO;
+using TaldeDex.Services.Domain.Modules.Employees.DTO;
 using System.Threading.Tasks;
 
 namespace TaldeDex.Services.Application.V1.Modules.Employees.Interface

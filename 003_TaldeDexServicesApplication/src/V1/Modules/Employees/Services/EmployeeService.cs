@@ -1,7 +1,7 @@
 using TaldeDex.Services.Application.V1.Modules.Employees.Interface;
 using TaldeDex.Services.Core.Common.Interfaces;
 using TaldeDex.Services.Core.Domain;
-using TaldeDex.Services.Domain.V1.Modules.Employees.DTO;
+using TaldeDex.Services.Domain.Modules.Employees.DTO;
 using TaldeDex.Services.Infrastructure.Persistence.V1.Employees.Interfaces;
 using System;
 using System.Threading.Tasks;
@@ -162,7 +162,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Employees.Services
                 Status = true,
                 StatusCode = "SUCCESS",
                 Message = $"INF005: Record retrieved successfully with ID {identificationNumber}.",
-                Data = employee.IsFirstAccess
+                Data = employee.IsFirstAccess == true
             };
         }
     }

@@ -1,5 +1,5 @@
 using TaldeDex.Services.Core.Domain;
-using TaldeDex.Services.Domain.V1.Modules.Security.DTO;
+using TaldeDex.Services.Domain.Modules.Security.DTO;
 
 namespace TaldeDex.Services.Application.V1.Modules.Security.Interface
 {

@@ -1,6 +1,6 @@
 using Microsoft.IdentityModel.Tokens;
 using TaldeDex.Services.Core.Domain;
-using TaldeDex.Services.Domain.V1.Modules.Security.DTO;
+using TaldeDex.Services.Domain.Modules.Security.DTO;
 using System.Security.Claims;
 using System.Threading.Tasks;
 

@@ -3,7 +3,7 @@ using Microsoft.IdentityModel.Tokens;
 using TaldeDex.Services.Application.V1.Modules.Security.Interface;
 using TaldeDex.Services.Core.Common.Interfaces;
 using TaldeDex.Services.Core.Domain;
-using TaldeDex.Services.Domain.V1.Modules.Security.DTO;
+using TaldeDex.Services.Domain.Modules.Security.DTO;
 using TaldeDex.Services.Infrastructure.Persistence.V1.Security.Interfaces;
 using System.IdentityModel.Tokens.Jwt;
 using System.Security.Claims;

@@ -1,6 +1,6 @@
 using TaldeDex.Services.Core.Domain;
-using TaldeDex.Services.Domain.V1.Modules.Security.DTO;
-using TaldeDex.Services.Domain.V1.Modules.Vacations.DTO;
+using TaldeDex.Services.Domain.Modules.Security.DTO;
+using TaldeDex.Services.Domain.Modules.Vacations.DTO;
 
 namespace TaldeDex.Services.Application.V1.Modules.Vacations.Interface
 {

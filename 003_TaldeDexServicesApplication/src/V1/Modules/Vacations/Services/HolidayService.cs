@@ -1,6 +1,6 @@
 using TaldeDex.Services.Application.V1.Modules.Vacations.Interface;
 using TaldeDex.Services.Core.Common.Interfaces;
-using TaldeDex.Services.Domain.V1.Modules.Vacations.DTO;
+using TaldeDex.Services.Domain.Modules.Vacations.DTO;
 using TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Interfaces;
 using TaldeDex.Services.Core.Domain;
 

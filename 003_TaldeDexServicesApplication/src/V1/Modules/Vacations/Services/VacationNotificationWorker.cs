@@ -1,7 +1,7 @@
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using TaldeDex.Services.Application.V1.Modules.Vacations.Interface;
-using TaldeDex.Services.Domain.V1.Modules.Vacations.DTO;
+using TaldeDex.Services.Domain.Modules.Vacations.DTO;
 using System.Collections.Concurrent;
 using Microsoft.Extensions.DependencyInjection;
 

@@ -1,7 +1,7 @@
 using TaldeDex.Services.Application.V1.Modules.Vacations.Interface;
 using TaldeDex.Services.Core.Common.Interfaces;
 using TaldeDex.Services.Core.Domain;
-using TaldeDex.Services.Domain.V1.Modules.Vacations.DTO;
+using TaldeDex.Services.Domain.Modules.Vacations.DTO;
 using TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Interfaces;
 
 namespace TaldeDex.Services.Application.V1.Modules.Vacations.Services
