@@ -57,7 +57,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
                 else { return _errorHandlerService.HandleErrorResponse<LoginResponseDTO>("NOT_FOUND", $"ERR006: No records found."); }
 
                 /* Validar si es el primer acceso */
-                if (isFirstAccess.Data) { return _errorHandlerService.HandleErrorResponse<LoginResponseDTO>(isFirstAccess.StatusCode, isFirstAccess.Message); }
+                if (isFirstAccess.Data) { return _errorHandlerService.HandleErrorResponse<LoginResponseDTO>("RESET_PASSWORD", isFirstAccess.Message); }
 
 
                 var encryptedPassword = Crypto.Encrypt(password, _appSettings.CryptoConfig.PassPhrase, _appSettings.CryptoConfig.SaltValue, _appSettings.CryptoConfig.HashAlgorithm,
@@ -118,7 +118,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
                 else { return _errorHandlerService.HandleErrorResponse<LoginResponseDTO>("NOT_FOUND", $"ERR006: No records found."); }
 
                 /* Validar si es el primer acceso */
-                if (isFirstAccess.Data) { return _errorHandlerService.HandleErrorResponse<LoginResponseDTO>(isFirstAccess.StatusCode, isFirstAccess.Message); }
+                if (isFirstAccess.Data) { return _errorHandlerService.HandleErrorResponse<LoginResponseDTO>("RESET_PASSWORD", isFirstAccess.Message); }
 
 
                 var encryptedPassword = Crypto.Encrypt(password, _appSettings.CryptoConfig.PassPhrase, _appSettings.CryptoConfig.SaltValue, _appSettings.CryptoConfig.HashAlgorithm,
