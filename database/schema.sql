@@ -100,6 +100,20 @@ CREATE TABLE BoletaVacaciones (
 );
 GO
 
+-- A new request is pending ("N") and goes to the employee's supervisor unless it says otherwise.
+CREATE TRIGGER TR_BoletaVacaciones_Insert ON BoletaVacaciones AFTER INSERT
+AS
+BEGIN
+    SET NOCOUNT ON;
+    UPDATE BoletaVacaciones
+    SET EsConfirmadaBoletaVacaciones = COALESCE(EsConfirmadaBoletaVacaciones, N'N'),
+        EsAutorizadaBoletaVacacion = COALESCE(EsAutorizadaBoletaVacacion, N'N'),
+        CodigoFuncionarioResponsable = COALESCE(CodigoFuncionarioResponsable,
+            (SELECT f.CodigoJefeFuncionario FROM Funcionario f WHERE f.CodigoFuncionario = BoletaVacaciones.CodigoFuncionario))
+    WHERE IdBoletaVacaciones IN (SELECT IdBoletaVacaciones FROM inserted);
+END
+GO
+
 -- Advance slips that gmas_InsertBoletaAnticipoVacaciones stores for registered requests.
 CREATE TABLE BoletaAnticipoVacaciones (
     CodigoBoletaAnticipo INT IDENTITY(1,1) NOT NULL PRIMARY KEY,

@@ -50,8 +50,18 @@ public sealed class SqlEngine
         }
         var scripts = batches.Where(b => !IsProcedure(b)).ToList();
         if (exampleData != null) scripts.AddRange(TSql.SplitBatches(File.ReadAllText(exampleData)));
-        foreach (var statement in scripts.SelectMany(TSql.SplitStatements))
-            Execute(connection, statement, new Dictionary<string, object>());
+        foreach (var batch in scripts)
+        {
+            if (Regex.IsMatch(batch, @"^\s*CREATE\s+TRIGGER", RegexOptions.IgnoreCase))
+            {
+                using var trigger = connection.CreateCommand();
+                trigger.CommandText = TSql.TriggerToSqlite(batch);
+                trigger.ExecuteNonQuery();
+                continue;
+            }
+            foreach (var statement in TSql.SplitStatements(batch))
+                Execute(connection, statement, new Dictionary<string, object>());
+        }
     }
 
     private static bool IsProcedure(string batch) => Regex.IsMatch(batch, @"^\s*CREATE\s+PROC", RegexOptions.IgnoreCase);
@@ -135,7 +145,9 @@ public sealed class SqlEngine
             var (type, scale) = TypeOf(i < casts.Count ? casts[i] : null)
                                 ?? TypeOf(declared[i])
                                 ?? TypeOfValues(result.Rows.Select(r => r[i]));
-            result.Columns.Add(new Column(reader.GetName(i), type, scale));
+            // an expression without an alias has no name, as in SQL Server
+            var name = reader.GetName(i);
+            result.Columns.Add(new Column(Regex.IsMatch(name, @"^\w+$") ? name : "", type, scale));
         }
         reader.Close();
         result.RowsAffected = result.Verb == "SELECT" ? result.Rows.Count : Math.Max(reader.RecordsAffected, 0);

@@ -91,6 +91,21 @@ public static class TSql
         return new Procedure(m.Groups[1].Value, parameters, SplitStatements(m.Groups[3].Value));
     }
 
+    /// <summary>
+    /// CREATE TRIGGER name ON table AFTER INSERT AS BEGIN ... END as a SQLite row trigger, where
+    /// SELECT column FROM inserted reads the new row.
+    /// </summary>
+    public static string TriggerToSqlite(string batch)
+    {
+        const RegexOptions ci = RegexOptions.IgnoreCase | RegexOptions.Singleline;
+        var m = Regex.Match(batch, @"^\s*CREATE\s+TRIGGER\s+\[?(\w+)\]?\s+ON\s+\[?(\w+)\]?\s+(?:AFTER|FOR)\s+(INSERT|UPDATE|DELETE)\s+AS\s+BEGIN\b(.*)\bEND\s*;?\s*$", ci);
+        if (!m.Success) throw new FormatException("Unsupported CREATE TRIGGER: " + batch.Trim().Split('\n')[0]);
+        var body = SplitStatements(m.Groups[4].Value)
+            .Where(s => !Regex.IsMatch(s, @"^SET\s", ci))
+            .Select(s => ToSqlite(Regex.Replace(s, @"SELECT\s+(\w+)\s+FROM\s+inserted\b", "SELECT NEW.$1", ci)) + ";");
+        return $"CREATE TRIGGER {m.Groups[1].Value} AFTER {m.Groups[3].Value} ON {m.Groups[2].Value} FOR EACH ROW BEGIN {string.Join(" ", body)} END";
+    }
+
     /// <summary>Splits text at commas outside literals and parentheses.</summary>
     public static List<string> SplitList(string text)
     {

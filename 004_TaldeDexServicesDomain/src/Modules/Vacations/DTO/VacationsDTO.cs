@@ -7,11 +7,12 @@ namespace TaldeDex.Services.Domain.Modules.Vacations.DTO {
     /// </summary>
     public class ApproveRequestVacationDTO {
         /// <summary>
-        /// Both tokens and the credential key must be set when the object is created.
+        /// The approval by mailed link reads both tokens and the credential key; the massive
+        /// approval sends only Ids, Action and Observation.
         /// </summary>
-        public required string TokenToApprove { get; set; }
-        public required string TokenToDeny { get; set; }
-        public required string CredentialKey { get; set; }
+        public string TokenToApprove { get; set; }
+        public string TokenToDeny { get; set; }
+        public string CredentialKey { get; set; }
         public string Observation { get; set; }
         /// <summary>
         /// Ids has no initializer. Check it for null before iterating.
