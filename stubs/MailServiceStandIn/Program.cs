@@ -1,3 +1,8 @@
 // MailServiceStandIn: a stand-in for the e-mail service and its OAuth2 token server, which cannot
 // be had on these machines. It delivers nothing: each mail is written to the outbox folder.
-MailServiceStandIn.MailServer.Build(args).Run();
+namespace MailServiceStandIn;
+
+internal static class Program
+{
+    private static void Main(string[] args) => MailServer.Build(args).Run();
+}
