@@ -19,7 +19,8 @@ public static class MailServer
         var outbox = Path.Combine(app.Environment.ContentRootPath, settings["Outbox"] ?? "outbox");
         Directory.CreateDirectory(outbox);
         var issued = new ConcurrentDictionary<string, DateTime>();
-        int sent = Directory.GetFiles(outbox, "*.eml").Length;
+        int sent = Directory.GetFiles(outbox, "*.eml")
+            .Select(f => int.TryParse(Path.GetFileNameWithoutExtension(f), out var n) ? n : 0).DefaultIfEmpty(0).Max();
 
         app.MapPost("/oauth2/token", async (HttpRequest request) =>
         {
