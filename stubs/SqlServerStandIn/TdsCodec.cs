@@ -18,6 +18,9 @@ internal sealed class TokenWriter
     private void Int32(int value) { Span<byte> b = stackalloc byte[4]; BinaryPrimitives.WriteInt32LittleEndian(b, value); Bytes(b); }
     private void UInt64(ulong value) { Span<byte> b = stackalloc byte[8]; BinaryPrimitives.WriteUInt64LittleEndian(b, value); Bytes(b); }
 
+    /// <summary>SQL_Latin1_General_CP1_CI_AS, the collation of the database and of its text columns.</summary>
+    public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
+
     public static byte[] BVarChar(string value) => new[] { (byte)value.Length }.Concat(Encoding.Unicode.GetBytes(value)).ToArray();
     public static byte[] BVarByte(byte[] value) => new[] { (byte)value.Length }.Concat(value).ToArray();
 
@@ -104,7 +107,7 @@ internal sealed class TokenWriter
             case SqlType.DateTime2: Byte(0x2A); Byte(7); break;
             case SqlType.Date: Byte(0x28); break;
             case SqlType.VarBinary: Byte(0xA5); UInt16(0xFFFF); break;
-            default: Byte(0xE7); UInt16(0xFFFF); Bytes(new byte[] { 0x09, 0x04, 0xD0, 0x00, 0x34 }); break;
+            default: Byte(0xE7); UInt16(0xFFFF); Bytes(Collation); break;
         }
     }
 
@@ -207,13 +210,13 @@ internal sealed class ParamReader
         return (name, type switch
         {
             0x26 or 0x68 or 0x6D or 0x6F => Fixed(type, Byte()),
-            0x30 => Number(1), 0x34 => Number(2), 0x38 => Number(4), 0x7F => Number(8),
+            0x30 => Integer(Take(1)), 0x34 => Integer(Take(2)), 0x38 => Integer(Take(4)), 0x7F => Integer(Take(8)),
             0x32 => Byte() != 0,
             0x6A or 0x6C => DecimalValue(),
             0x2A => DateTime2Value(Byte()),
             0x28 => Byte() == 0 ? null : new DateTime(Days(), 0),
-            0xE7 or 0xEF => Text(Encoding.Unicode, withCollation: true),
-            0xA7 or 0xAF => Text(Encoding.Latin1, withCollation: true),
+            0xE7 or 0xEF => Text(Encoding.Unicode),
+            0xA7 or 0xAF => Text(Encoding.Latin1),
             0xA5 or 0xAD => Binary(),
             _ => throw new FormatException($"Unsupported parameter type 0x{type:X2}."),
         });
@@ -231,15 +234,13 @@ internal sealed class ParamReader
             0x6F => length == 8
                 ? new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(bytes)).AddMilliseconds(BitConverter.ToUInt32(bytes, 4) * 10 / 3.0)
                 : new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(bytes)).AddMinutes(BitConverter.ToUInt16(bytes, 2)),
-            _ => length switch { 1 => bytes[0], 2 => BitConverter.ToInt16(bytes), 4 => BitConverter.ToInt32(bytes), _ => (object)BitConverter.ToInt64(bytes) },
+            _ => Integer(bytes),
         };
     }
 
-    private object Number(int length)
-    {
-        var bytes = Take(length);
-        return length switch { 1 => bytes[0], 2 => BitConverter.ToInt16(bytes), 4 => BitConverter.ToInt32(bytes), _ => (object)BitConverter.ToInt64(bytes) };
-    }
+    /// <summary>A little-endian integer of 1, 2, 4 or 8 bytes.</summary>
+    private static object Integer(byte[] bytes) =>
+        bytes.Length switch { 1 => bytes[0], 2 => BitConverter.ToInt16(bytes), 4 => BitConverter.ToInt32(bytes), _ => (object)BitConverter.ToInt64(bytes) };
 
     private object DecimalValue()
     {
@@ -269,10 +270,10 @@ internal sealed class ParamReader
         return (b[0] | (b[1] << 8) | (b[2] << 16)) * TimeSpan.TicksPerDay;
     }
 
-    private string Text(Encoding encoding, bool withCollation)
+    private string Text(Encoding encoding)
     {
         ushort maxLength = UInt16();
-        if (withCollation) Take(5);
+        Take(5); // collation
         var bytes = maxLength == 0xFFFF ? Plp() : Sized();
         return bytes == null ? null : encoding.GetString(bytes);
     }

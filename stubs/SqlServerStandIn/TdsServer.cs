@@ -61,7 +61,6 @@ internal sealed class TdsSession : IDisposable
 {
     private const byte Reply = 0x04;
     private const ushort DoneMore = 0x01, DoneError = 0x02, DoneCount = 0x10, DoneAttention = 0x20;
-    private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 }; // SQL_Latin1_General_CP1_CI_AS
 
     private readonly Stream _stream;
     private readonly SqlEngine _engine;
@@ -178,7 +177,7 @@ internal sealed class TdsSession : IDisposable
     {
         _packetSize = Math.Clamp((int)BinaryPrimitives.ReadUInt32LittleEndian(payload.AsSpan(8)), 512, 32767);
         reply.EnvChange(1, TokenWriter.BVarChar("Nomina"), TokenWriter.BVarChar("master"));
-        reply.EnvChange(7, TokenWriter.BVarByte(Collation), TokenWriter.BVarByte(Array.Empty<byte>()));
+        reply.EnvChange(7, TokenWriter.BVarByte(TokenWriter.Collation), TokenWriter.BVarByte(Array.Empty<byte>()));
         reply.EnvChange(4, TokenWriter.BVarChar(_packetSize.ToString()), TokenWriter.BVarChar("4096"));
         reply.LoginAck();
         reply.Done(0xFD, 0, 0, 0);
@@ -261,7 +260,7 @@ internal sealed class TdsSession : IDisposable
         {
             case 5: // begin
                 EndTransaction("ROLLBACK");
-                _engine.Execute(_db, "BEGIN IMMEDIATE", new Dictionary<string, object>());
+                Execute("BEGIN IMMEDIATE");
                 _transaction = Environment.TickCount64 | 1;
                 BinaryPrimitives.WriteInt64LittleEndian(descriptor, _transaction);
                 reply.EnvChange(8, TokenWriter.BVarByte(descriptor), TokenWriter.BVarByte(Array.Empty<byte>()));
@@ -284,6 +283,11 @@ internal sealed class TdsSession : IDisposable
     {
         if (_transaction == 0) return;
         _transaction = 0;
+        Execute(statement);
+    }
+
+    private void Execute(string statement)
+    {
         using var command = _db.CreateCommand();
         command.CommandText = statement;
         command.ExecuteNonQuery();
