@@ -97,13 +97,18 @@ public class SecurityTests : ApiTest
     public async Task UpdatePassword_SetsTheNewPasswordOnceAndClearsTheFirstAccess()
     {
         var id = AddEmployee("1711000005", "Vieja2026!", firstAccess: true);
+        AddEmployee("1711000006", "Otra2026!");
         await Send(HttpMethod.Post, "Security/reset-password", new { userName = "1711000005" });
         var token = await MailedResetToken("1711000005");
         var request = new { userName = "1711000005", password = "Nueva2026!", authorizedToken = token };
 
+        var (otherUser, otherUserBody) = await Send(HttpMethod.Post, "Security/update-password", request with { userName = "1711000006" });
         var (status, _) = await Send(HttpMethod.Post, "Security/update-password", request);
         var (again, againBody) = await Send(HttpMethod.Post, "Security/update-password", request);
 
+        Assert.Equal(HttpStatusCode.BadRequest, otherUser);
+        Assert.StartsWith("ERR014", otherUserBody.GetProperty("message").GetString());
+        await Login("1711000006", "Otra2026!");
         Assert.Equal(HttpStatusCode.OK, status);
         Assert.Equal(0L, Scalar("SELECT EsPrimerIngreso FROM Funcionario WHERE CodigoFuncionario = $id", ("$id", id)));
         await Login("1711000005", "Nueva2026!");

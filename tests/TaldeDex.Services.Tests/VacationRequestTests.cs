@@ -98,6 +98,7 @@ public class VacationRequestTests : ApiTest
         var supervisorToken = await Login(Supervisor, SupervisorPassword);
 
         var (_, pending) = await Send(HttpMethod.Get, "VacationRequests", token: token);
+        var (_, othersPending) = await Send(HttpMethod.Get, "VacationRequests", token: await Login(Employee, EmployeePassword));
         var (_, own) = await Send(HttpMethod.Get, "VacationRequests/me", token: token);
         var (_, assigned) = await Send(HttpMethod.Get, "VacationRequests/assigned?IsConfirmed=N", token: supervisorToken);
         var (_, confirmed) = await Send(HttpMethod.Get, "VacationRequests/assigned?IsConfirmed=S", token: supervisorToken);
@@ -105,6 +106,7 @@ public class VacationRequestTests : ApiTest
         var (unknown, _) = await Send(HttpMethod.Get, "VacationRequests/999999", token: token);
 
         Assert.Contains(id, pending.GetProperty("data").EnumerateArray().Select(r => r.GetProperty("id").GetInt32()));
+        Assert.DoesNotContain(id, othersPending.GetProperty("data").EnumerateArray().Select(r => r.GetProperty("id").GetInt32()));
         Assert.Equal(id, Assert.Single(own.GetProperty("data").EnumerateArray()).GetProperty("id").GetInt32());
         var mine = assigned.GetProperty("data").EnumerateArray().Single(r => r.GetProperty("id").GetInt32() == id);
         Assert.Equal("1733000004", mine.GetProperty("employeeIdentification").GetString());
@@ -120,13 +122,21 @@ public class VacationRequestTests : ApiTest
     {
         var (employeeId, token) = await NewEmployee("1733000005");
         var id = IdOf((await Ask(employeeId, token, new DateTime(2030, 7, 1), 2)).Body);
+        var peerToken = await Login(Employee, EmployeePassword);
+        var change = new { id, employeeId, startDate = new DateTime(2030, 7, 2), endDate = new DateTime(2030, 7, 4), vacationDays = 3, isConfirmed = "N" };
 
-        var (updated, _) = await Send(HttpMethod.Put, $"VacationRequests/{id}",
-            new { id, employeeId, startDate = new DateTime(2030, 7, 2), endDate = new DateTime(2030, 7, 4), vacationDays = 3, isConfirmed = "N" }, token);
+        var (peerUpdate, peerUpdateBody) = await Send(HttpMethod.Put, $"VacationRequests/{id}", change with { employeeId = 2 }, peerToken);
+        var (peerDelete, _) = await Send(HttpMethod.Delete, $"VacationRequests/{id}", token: peerToken);
+        var peerDays = Scalar("SELECT CantidadDiasVacacion FROM BoletaVacaciones WHERE IdBoletaVacaciones = $id", ("$id", id));
+        var (updated, _) = await Send(HttpMethod.Put, $"VacationRequests/{id}", change, token);
         var days = Scalar("SELECT CantidadDiasVacacion FROM BoletaVacaciones WHERE IdBoletaVacaciones = $id", ("$id", id));
         var auditUser = Scalar("SELECT UsuarioAuditoria FROM BoletaVacaciones WHERE IdBoletaVacaciones = $id", ("$id", id));
         var (deleted, _) = await Send(HttpMethod.Delete, $"VacationRequests/{id}", token: token);
 
+        Assert.Equal(HttpStatusCode.BadRequest, peerUpdate);
+        Assert.StartsWith("ERR012", peerUpdateBody.GetProperty("message").GetString());
+        Assert.Equal(HttpStatusCode.BadRequest, peerDelete);
+        Assert.Equal(2L, peerDays);
         Assert.Equal(HttpStatusCode.OK, updated);
         Assert.Equal(3L, days);
         Assert.Equal("1733000005", auditUser);
@@ -179,9 +189,16 @@ public class VacationRequestTests : ApiTest
         var third = IdOf((await Ask(employeeId, token, new DateTime(2030, 10, 15), 2)).Body);
         var supervisorToken = await Login(Supervisor, SupervisorPassword);
 
+        var (anonymous, _) = await Send(HttpMethod.Post, "VacationRequests/approve/massive", new { ids = new[] { first }, action = 0 });
+        var (notResponsible, notResponsibleBody) = await Send(HttpMethod.Post, "VacationRequests/approve/massive", new { ids = new[] { first }, action = 0 }, token);
+        var stateAfterRefusals = State(first);
         var (approved, _) = await Send(HttpMethod.Post, "VacationRequests/approve/massive", new { ids = new[] { first, second }, action = 0 }, supervisorToken);
         var (rejected, _) = await Send(HttpMethod.Post, "VacationRequests/approve/massive", new { ids = new[] { third }, action = 1, observation = "Sin cobertura" }, supervisorToken);
 
+        Assert.Equal(HttpStatusCode.Unauthorized, anonymous);
+        Assert.Equal(HttpStatusCode.BadRequest, notResponsible);
+        Assert.StartsWith("ERR020", notResponsibleBody.GetProperty("message").GetString());
+        Assert.Equal("N", stateAfterRefusals);
         Assert.Equal(HttpStatusCode.OK, approved);
         Assert.Equal(HttpStatusCode.OK, rejected);
         Assert.Equal(("S", "S", "R"), (State(first), State(second), State(third)));

@@ -93,7 +93,7 @@ public abstract class BaseController : ControllerBase
     }
 
     /// <summary>
-    /// Validates that the authenticated user exists and matches the specified employee ID or supervisor ID.
+    /// Validates that the authenticated user exists and matches both the specified employee ID and supervisor ID.
     /// </summary>
     /// <param name="employeeId">The employee ID to validate against the authenticated user.</param>
     /// <param name="supervisorId">The supervisor ID to validate against the authenticated user's supervisor.</param>
@@ -111,7 +111,7 @@ public abstract class BaseController : ControllerBase
             };
         }
 
-        if (int.Parse(userInfo.UserId) != employeeId && int.Parse(userInfo.SupervisorId) != supervisorId)
+        if (int.Parse(userInfo.UserId) != employeeId || int.Parse(userInfo.SupervisorId) != supervisorId)
         {
             return new BaseResponse<SessionUserInfoDTO>
             {

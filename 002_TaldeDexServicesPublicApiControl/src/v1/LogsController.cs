@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc;
 using TaldeDex.Services.Core.Domain;
@@ -14,6 +15,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.V1
     /// diagnostics.</remarks>
     [ApiController]
     [Route("api/v1/logs")]
+    [Authorize]
     public class LogsController : ControllerBase
     {
         private readonly IWebHostEnvironment _env;

@@ -162,6 +162,18 @@ public class SecurityController : ControllerBase
             return BadRequest(tokenResponse);
         }
 
+        // The token must have been issued for the user whose password is being changed
+        var tokenPersistence = await _tokenService.GetTokenPersintence(passwordResetDto.AuthorizedToken);
+        if (tokenPersistence?.UserCreated?.Trim() != passwordResetDto.UserName)
+        {
+            return BadRequest(new Core.Domain.BaseResponse<TokenInformationDTO>
+            {
+                Status = false,
+                StatusCode = "INVALID_TOKEN",
+                Message = "ERR014: El token no es válido."
+            });
+        }
+
         var response = await _loginService.UpdateCredentialFirstAccessAsync(passwordResetDto.UserName, passwordResetDto.Password);
 
         if (response.StatusCode == "RESET_PASSWORD")

@@ -85,15 +85,17 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
         }
 
         /// <summary>
-        /// Obtiene todas las solicitudes de vacaciones registradas en el sistema
+        /// Obtiene las solicitudes de vacaciones pendientes del usuario autenticado o asignadas a él
         /// </summary>
-        /// <response code="200">Retorna la lista completa de solicitudes de vacaciones</response>
+        /// <response code="200">Retorna la lista de solicitudes de vacaciones propias o asignadas</response>
         [MapToApiVersion("1.0")]
         [HttpGet]
         [Authorize]
         public async Task<IActionResult> GetAll()
         {
             var result = await _vacationRequestService.GetAllAsync();
+            var userId = int.Parse(GetAuthenticatedUserId());
+            result.Data = result.Data?.Where(x => x.EmployeeId == userId || x.ResponsibleEmployeeId == userId).ToList();
             return Ok(result);
         }
 
@@ -235,6 +237,13 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
 
             var sessionResult = ValidateAuthenticatedUser(vacationRequestDTO.EmployeeId);
 
+            /// valida que la solicitud guardada tambien sea del usuario autenticado
+            if (sessionResult.Status)
+            {
+                var currentRequest = await _vacationRequestService.GetByIdAsync(id);
+                sessionResult = ValidateAuthenticatedUser(currentRequest.Data?.EmployeeId);
+            }
+
             if (!sessionResult.Status)
             {
                 return StatusCode(sessionResult.StatusCode == "UNAUTHORIZED" ? 401 : 400, sessionResult);
@@ -269,6 +278,15 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
                     StatusCode = "BAD_REQUEST",
                     Message = "ERR009: El identificador proporcionado no es válido."
                 });
+            }
+
+            /// valida que la solicitud sea del usuario autenticado
+            var currentRequest = await _vacationRequestService.GetByIdAsync(id);
+            var sessionResult = ValidateAuthenticatedUser(currentRequest.Data?.EmployeeId);
+
+            if (!sessionResult.Status)
+            {
+                return StatusCode(sessionResult.StatusCode == "UNAUTHORIZED" ? 401 : 400, sessionResult);
             }
 
             var result = await _vacationRequestService.DeleteAsync(id);
@@ -360,6 +378,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
         /// <response code="500">Error en el servidor durante el proceso</response>
         [MapToApiVersion("1.0")]
         [HttpPost("approve/massive")]
+        [Authorize]
         public async Task<IActionResult> MassiveApprove([FromBody] ApproveRequestVacationDTO approveRequestVacationDTO)
         {
             try
@@ -393,15 +412,39 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
                 var isApprove = approveRequestVacationDTO.Action == ActionToApprove.Approve;
                 var IsConfirmed = isApprove ? "S" : "R";
                 var Observation = isApprove ? $"APROBADO {sessionInfo.UserIdentification}" : approveRequestVacationDTO.Observation;
+                var notProcessedIds = new List<int>();
 
                 foreach (var id in approveRequestVacationDTO.Ids)
                 {
+                    /// solo el responsable asignado a la solicitud puede aprobarla o rechazarla
+                    var request = await _vacationRequestService.GetByIdAsync(id);
+                    if (request.Data?.ResponsibleEmployeeId?.ToString() != sessionInfo.UserId)
+                    {
+                        notProcessedIds.Add(id);
+                        continue;
+                    }
+
                     var result = await _vacationRequestService.UpdateIsConfirmedAsync(id, IsConfirmed, Observation, sessionInfo.UserIdentification);
 
                     if (result.Status)
                     {
                         await _tokenService.InvalidateTokenByModel("BoletaVacaciones", id);
                     }
+                    else
+                    {
+                        notProcessedIds.Add(id);
+                    }
+                }
+
+                if (notProcessedIds.Any())
+                {
+                    return BadRequest(new BaseResponse<bool>
+                    {
+                        Data = false,
+                        Status = false,
+                        StatusCode = "BAD_REQUEST",
+                        Message = $"ERR020: No se procesaron las solicitudes {string.Join(", ", notProcessedIds)}: no existen o el aprobador no es el correcto."
+                    });
                 }
 
                 return Ok(new BaseResponse<bool>

@@ -93,7 +93,7 @@ public abstract class BaseController : ControllerBase
             };
         }
 
-        if (int.Parse(userInformation.UserId) != employeeId && int.Parse(userInformation.SupervisorId) != supervisorId)
+        if (int.Parse(userInformation.UserId) != employeeId || int.Parse(userInformation.SupervisorId) != supervisorId)
         {
             return new BaseResponse<SessionUserInfoDTO>()
             {

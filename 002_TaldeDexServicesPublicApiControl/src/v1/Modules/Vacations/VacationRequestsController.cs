@@ -342,6 +342,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1.Modules.Vacations
         /// <returns>Resultado de la operación masiva.</returns>
         [MapToApiVersion("1.0")]
         [HttpPost("approve/massive")]
+        [Authorize]
         public async Task<IActionResult> MassiveApprove([FromBody] ApproveRequestVacationDTO approveRequestVacationDTO)
         {
             try
@@ -372,10 +373,19 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1.Modules.Vacations
                 var isApprove = approveRequestVacationDTO.Action == ActionToApprove.Approve;
                 var IsConfirmed = isApprove ? "S" : "R";
                 var Observation = isApprove ? $"APROBADO {sessionInfo.UserIdentification}" : approveRequestVacationDTO.Observation;
+                var notProcessedIds = new List<int>();
 
 
                 foreach (var id in approveRequestVacationDTO.Ids)
                 {
+                    // Solo el responsable asignado a la solicitud puede aprobarla o rechazarla
+                    var requestResponse = await _vacationRequestService.GetByIdAsync(id);
+                    if (requestResponse.Data?.ResponsibleEmployeeId?.ToString() != sessionInfo.UserId)
+                    {
+                        notProcessedIds.Add(id);
+                        continue;
+                    }
+
                     // Actualizar el estado de la solicitud de vacaciones
                     var updateResponse = await _vacationRequestService.UpdateIsConfirmedAsync(
                         id, 
@@ -384,6 +394,19 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1.Modules.Vacations
                         sessionInfo.UserIdentification);
                     if (updateResponse.Status)
                         await _tokenService.InvalidateTokenByModel("BoletaVacaciones", id);
+                    else
+                        notProcessedIds.Add(id);
+                }
+
+                if (notProcessedIds.Any())
+                {
+                    return BadRequest(new BaseResponse<bool>
+                    {
+                        Data = false,
+                        Status = false,
+                        StatusCode = "BAD_REQUEST",
+                        Message = $"ERR020: No se procesaron las solicitudes {string.Join(", ", notProcessedIds)}: no existen o el aprobador no es el correcto."
+                    });
                 }
 
                 return Ok(new BaseResponse<bool>()
