@@ -20,13 +20,16 @@ public class SecurityTests : ApiTest
     }
 
     [Fact]
-    public async Task Login_RefusesAWrongOrEmptyPassword()
+    public async Task Login_RefusesAWrongOrEmptyPasswordAndAnUnknownUser()
     {
         var (wrong, wrongBody) = await Send(HttpMethod.Post, "Security/login", new { username = Employee, password = "bad" });
+        var (unknown, unknownBody) = await Send(HttpMethod.Post, "Security/login", new { username = "0000000000", password = "bad" });
         var (empty, emptyBody) = await Send(HttpMethod.Post, "Security/login", new { username = Employee, password = "" });
 
         Assert.Equal(HttpStatusCode.Unauthorized, wrong);
         Assert.StartsWith("ERR008", wrongBody.GetProperty("message").GetString());
+        Assert.Equal(HttpStatusCode.Unauthorized, unknown);
+        Assert.StartsWith("ERR008", unknownBody.GetProperty("message").GetString());
         Assert.Equal(HttpStatusCode.BadRequest, empty);
         Assert.StartsWith("ERR008", emptyBody.GetProperty("message").GetString());
     }

@@ -152,9 +152,13 @@ namespace TaldeDex.Services.Application.V1.Modules.Employees.Services
         /// <returns></returns>
         public async Task<BaseResponse<bool>> ValidateIsFirstAccess(string identificationNumber)
         {
-            // Unlike the other methods, this one has no try block and no null check, so repository
-            // errors and a missing employee surface to the caller as exceptions.
+            // Unlike the other methods, this one has no try block, so repository errors surface to
+            // the caller as exceptions; a missing employee is reported as NOT_FOUND.
             var employee = await _employeeRepository.GetByIdentificationAsync(identificationNumber);
+            if (employee == null)
+            {
+                return _errorHandlerService.HandleErrorResponse<bool>("NOT_FOUND", "ERR006: No records found.");
+            }
             // On success Data carries the IsFirstAccess flag itself; Status is true whether the
             // flag is true or false.
             return new BaseResponse<bool>

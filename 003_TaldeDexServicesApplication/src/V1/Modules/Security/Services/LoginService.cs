@@ -168,7 +168,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
                     Email = employee.Data.WorkEmail,
                     AuditUser = employee.Data.Identification,
                     Requester = employee.Data.Identification,
-                    UrlRedirect = $"{_redirectUrl}?token={token}&names={employee.Data.FullName}&username={employee.Data.Identification}",
+                    UrlRedirect = $"{_redirectUrl}?token={token}&names={Uri.EscapeDataString(employee.Data.FullName ?? "")}&username={Uri.EscapeDataString(employee.Data.Identification ?? "")}",
                     CopyEmails = "",
                     Observation = "",
                     Message = ""

@@ -396,10 +396,11 @@ namespace TaldeDex.Services.Application.V1.Modules.Vacations.Services
                    "BoletaVacaciones"
                     );
 
-                // The query values are inserted without URL encoding, so names containing spaces,
-                // & or # reach the page as written.
-                emailNotify.UrlApproval = $"{_authorizeUrl}?token={tokenApprove}&startDate={emailNotify.StartDateFormat}&endDate={emailNotify.EndDateFormat}&days={emailNotify.RequestDays}&tokenToDeny={tokenReject}&employeeName={emailNotify.EmployeeName}&approvalName={emailNotify.ApprovalName}&action=Approve";
-                emailNotify.UrlReject = $"{_authorizeUrl}?token={tokenReject}&startDate={emailNotify.StartDateFormat}&endDate={emailNotify.EndDateFormat}&days={emailNotify.RequestDays}&tokenToDeny={tokenApprove}&employeeName={emailNotify.EmployeeName}&approvalName={emailNotify.ApprovalName}&action=Reject";
+                // The names are URL-encoded, so spaces, & or # in them reach the page as written.
+                var employeeName = Uri.EscapeDataString(emailNotify.EmployeeName ?? "");
+                var approvalName = Uri.EscapeDataString(emailNotify.ApprovalName ?? "");
+                emailNotify.UrlApproval = $"{_authorizeUrl}?token={tokenApprove}&startDate={emailNotify.StartDateFormat}&endDate={emailNotify.EndDateFormat}&days={emailNotify.RequestDays}&tokenToDeny={tokenReject}&employeeName={employeeName}&approvalName={approvalName}&action=Approve";
+                emailNotify.UrlReject = $"{_authorizeUrl}?token={tokenReject}&startDate={emailNotify.StartDateFormat}&endDate={emailNotify.EndDateFormat}&days={emailNotify.RequestDays}&tokenToDeny={tokenApprove}&employeeName={employeeName}&approvalName={approvalName}&action=Reject";
                 emailNotify.EmployeeEmail = employeeInfo.SupervisorEmail;
                 _loggingService.LogWarning($"Crear APROBACION_SOLCITUD {vacationRequestDTO.Id}");
                 await RegisterNotification(emailNotify, "APROBACION_SOLCITUD");

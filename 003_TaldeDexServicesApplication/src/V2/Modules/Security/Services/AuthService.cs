@@ -6,6 +6,7 @@ using TaldeDex.Services.Infrastructure;
 using TaldeDex.Services.Infrastructure.Persistence.V1.Security.Interfaces;
 using System.IdentityModel.Tokens.Jwt;
 using System.Security.Claims;
+using System.Security.Cryptography;
 using System.Text;
 
 namespace TaldeDex.Services.Application.V2.Modules.Security.Services
@@ -44,8 +45,12 @@ namespace TaldeDex.Services.Application.V2.Modules.Security.Services
             };
 
             var employee = await _userRepository.GetByIdentificationAsync(identification);
+            // Stored passwords are encrypted as in V1; the encrypted input is compared in constant time.
+            var encryptedPassword = Crypto.Encrypt(password, _appSettings.CryptoConfig.PassPhrase, _appSettings.CryptoConfig.SaltValue, _appSettings.CryptoConfig.HashAlgorithm,
+                        _appSettings.CryptoConfig.PasswordIterations, _appSettings.CryptoConfig.InitVector, _appSettings.CryptoConfig.KeySize);
 
-            if (employee == null || employee.Password != password)
+            if (employee == null || employee.Password == null ||
+                !CryptographicOperations.FixedTimeEquals(Encoding.UTF8.GetBytes(employee.Password), Encoding.UTF8.GetBytes(encryptedPassword)))
             {
                 response.Status = false;
                 response.StatusCode = "404";
