@@ -152,8 +152,8 @@ namespace TaldeDex.Services.Application.V1.Modules.Employees.Services
         /// <returns></returns>
         public async Task<BaseResponse<bool>> ValidateIsFirstAccess(string identificationNumber)
         {
-            // Unlike the other methods, this one has no try block, so repository errors surface to
-            // the caller as exceptions; a missing employee is reported as NOT_FOUND.
+            // Unlike the other methods, this one has no try block. A missing employee, like a failed
+            // lookup (the repository answers null for both), is reported as NOT_FOUND.
             var employee = await _employeeRepository.GetByIdentificationAsync(identificationNumber);
             if (employee == null)
             {
