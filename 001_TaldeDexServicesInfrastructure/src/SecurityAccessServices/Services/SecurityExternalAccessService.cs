@@ -25,7 +25,7 @@ namespace TaldeDex.Services.Infrastructure.SecurityAccessServices.Services
                 using var client = new HttpClient();
 
                 client.BaseAddress = new Uri(config.Url);
-                client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/x-www-form-urlencoded"));
+                client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
 
                 var request = new Dictionary<string, string>
                 {

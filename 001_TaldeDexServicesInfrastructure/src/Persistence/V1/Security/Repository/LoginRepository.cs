@@ -69,7 +69,7 @@ public class LoginRepository(
             return new LoginResponseDTO
             {
                 IsAuthenticated = false,
-                Message = "ERR002: Error executing stored procedure: {0} with parameter {1}.",
+                Message = $"ERR002: Error executing stored procedure: Portal_Login with parameter {username}.",
             };
         }
     }

@@ -19,8 +19,7 @@ public class SecurityTokenRepository(
     private readonly IMapper _mapper = mapper;
 
     /// <summary>
-    /// Returns null both when the token is missing and when the query fails, so callers cannot tell
-    /// the two apart.
+    /// Returns null when the token is missing; a failing query is logged and thrown to the caller.
     /// </summary>
     public async Task<SecurityTokensDTO?> GetByTokenAsync(string token)
     {
@@ -35,7 +34,7 @@ public class SecurityTokenRepository(
         catch (Exception ex)
         {
             _loggingService.LogError(ex, "Error al obtener el token: " + token);
-            return null;
+            throw;
         }
     }
 

@@ -49,7 +49,7 @@ namespace TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Repository
             catch (Exception ex)
             {
                 _loggingService.LogError(ex, "Error al obtener todas las solicitudes de vacaciones.");
-                return Enumerable.Empty<VacationRequestDTO>();
+                throw;
             }
         }
 
@@ -98,7 +98,7 @@ namespace TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Repository
             catch (Exception ex)
             {
                 _loggingService.LogError(ex, "Error al obtener todas las solicitudes de vacaciones.");
-                return Enumerable.Empty<VacationRequestDTO>();
+                throw;
             }
         }
 
@@ -153,7 +153,7 @@ namespace TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Repository
             catch (Exception ex)
             {
                 _loggingService.LogError(ex, "Error al obtener todas las solicitudes de vacaciones.");
-                return Enumerable.Empty<VacationRequestDTO>();
+                throw;
             }
         }
         public async Task<int> GetTotalDaysPendingAsync(int employeeId, int vacationRequestId)
