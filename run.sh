@@ -16,5 +16,5 @@ for _ in $(seq 1 60); do
     sleep 0.5
 done
 
-cd 002_TaldeDexServicesPublicApiControl
+cd src/TaldeDex.Services.PublicApi
 dotnet bin/Debug/net10.0/TaldeDex.Services.PublicApi.dll
