@@ -176,7 +176,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
         [MapToApiVersion("1.0")]
         [HttpPost("massive")]
         [Authorize]
-        public async Task<IActionResult> CreateMasive([FromBody] IEnumerable<VacationMassiveDTO> vacationMassiveDTOs)
+        public async Task<IActionResult> CreateMassive([FromBody] IEnumerable<VacationMassiveDTO> vacationMassiveDTOs)
         {
 
             /// valida que la solicitud no sea nula
@@ -203,7 +203,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
                 });
             }
 
-            var result = await _vacationRequestService.CreateMasiveAsync(vacationMassiveDTOs, sessionInfo);
+            var result = await _vacationRequestService.CreateMassiveAsync(vacationMassiveDTOs, sessionInfo);
 
             if (!result.Status)
             {

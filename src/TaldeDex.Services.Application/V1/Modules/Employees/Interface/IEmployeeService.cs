@@ -17,6 +17,6 @@ namespace TaldeDex.Services.Application.V1.Modules.Employees.Interface
         /// Sets the first-access flag and the new password together for the employee with this
         /// identification.
         /// </summary>
-        Task<BaseResponse<EmployeeDTO>> UpdateFirtsAccessPasswordAsync(string identification, bool isFirstAccess, string newPassword);
+        Task<BaseResponse<EmployeeDTO>> UpdateFirstAccessPasswordAsync(string identification, bool isFirstAccess, string newPassword);
     }
 }

@@ -108,7 +108,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Employees.Services
         /// <param name="isFirstAccess"></param>
         /// <param name="newPassword"></param>
         /// <returns></returns>
-        public async Task<BaseResponse<EmployeeDTO>> UpdateFirtsAccessPasswordAsync(string identification, bool isFirstAccess, string newPassword)
+        public async Task<BaseResponse<EmployeeDTO>> UpdateFirstAccessPasswordAsync(string identification, bool isFirstAccess, string newPassword)
         {
             try
             {
@@ -122,7 +122,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Employees.Services
                 }
                 // Both the first-access flag and the new password are written in the same
                 // repository call.
-                var employeeUpdate = await _employeeRepository.UpdateFisrtAccessPassword(employee.Id, isFirstAccess, newPassword);
+                var employeeUpdate = await _employeeRepository.UpdateFirstAccessPassword(employee.Id, isFirstAccess, newPassword);
 
                 // A null result from the update is reported with the same NOT_FOUND code as a
                 // missing employee, so callers cannot tell the two apart.

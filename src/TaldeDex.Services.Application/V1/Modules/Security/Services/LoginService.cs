@@ -231,7 +231,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
                 var encryptedPassword = Crypto.Encrypt(newPassword, _appSettings.CryptoConfig.PassPhrase, _appSettings.CryptoConfig.SaltValue, _appSettings.CryptoConfig.HashAlgorithm,
                             _appSettings.CryptoConfig.PasswordIterations, _appSettings.CryptoConfig.InitVector, _appSettings.CryptoConfig.KeySize);
 
-                var returnResult = await _employeeService.UpdateFirtsAccessPasswordAsync(username, false, encryptedPassword);
+                var returnResult = await _employeeService.UpdateFirstAccessPasswordAsync(username, false, encryptedPassword);
                 if (returnResult == null || returnResult.Data == null || returnResult.Data?.Id == 0) { return _errorHandlerService.HandleErrorResponse<bool>("INVALID_CREDENTIALS", $"ERR008: Usuario o contraseña incorrectos."); }
 
                 return new BaseResponse<bool>

@@ -144,9 +144,9 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
         {
             try
             {
-                var persitent = await _securityTokenRepository.GetByTokenAsync(token);
+                var persistent = await _securityTokenRepository.GetByTokenAsync(token);
 
-                if (persitent != null && (persitent.IsUsed == true || persitent.IsValid == false))
+                if (persistent != null && (persistent.IsUsed == true || persistent.IsValid == false))
                 {
                     return new BaseResponse<TokenInformationDTO>
                     {
@@ -179,7 +179,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
                     jwtToken = null;
                 }
 
-                if (persitent == null || jwtToken == null)
+                if (persistent == null || jwtToken == null)
                 {
                     return new BaseResponse<TokenInformationDTO>
                     {
@@ -230,9 +230,9 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
         /// <returns>Detalles del Token Persistence.</returns>
         public async Task<SecurityTokensDTO?> GetTokenPersintence(string token)
         {
-            var persitent = await _securityTokenRepository.GetByTokenAsync(token);
-            if (persitent == null) { return null; }
-            return persitent;
+            var persistent = await _securityTokenRepository.GetByTokenAsync(token);
+            if (persistent == null) { return null; }
+            return persistent;
         }
 
         /// <summary>
@@ -243,10 +243,10 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
         {
             try
             {
-                var persitent = await _securityTokenRepository.GetByTokenAsync(token);
-                if (persitent == null) { return false; }
-                persitent.IsUsed = isUsed; persitent.IsValid = false;
-                var isUpdate = await _securityTokenRepository.UpdateAsync(persitent);
+                var persistent = await _securityTokenRepository.GetByTokenAsync(token);
+                if (persistent == null) { return false; }
+                persistent.IsUsed = isUsed; persistent.IsValid = false;
+                var isUpdate = await _securityTokenRepository.UpdateAsync(persistent);
                 return isUpdate;
             }
             catch (Exception ex)

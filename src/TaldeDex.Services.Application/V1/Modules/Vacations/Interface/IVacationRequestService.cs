@@ -55,7 +55,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Vacations.Interface
         /// <param name="vacationMassiveDTOs"></param>
         /// <param name="userInfoDTO"></param>
         /// <returns></returns>
-        Task<BaseResponse<IEnumerable<VacationRequestDTO>>> CreateMasiveAsync(IEnumerable<VacationMassiveDTO> vacationMassiveDTOs, SessionUserInfoDTO userInfoDTO);
+        Task<BaseResponse<IEnumerable<VacationRequestDTO>>> CreateMassiveAsync(IEnumerable<VacationMassiveDTO> vacationMassiveDTOs, SessionUserInfoDTO userInfoDTO);
         /// <summary>
         /// Crea una notificacion de solicitud de vacaciones
         /// </summary>

@@ -84,13 +84,13 @@ namespace TaldeDex.Services.Application.V1.Modules.Vacations.Services
         {
             try
             {
-                var id = await _repository.CreateAsync(dto);
+                var holiday = await _repository.CreateAsync(dto);
                 return new BaseResponse<HolidayDTO>
                 {
                     Status = true,
                     StatusCode = "CREATED",
                     Message = "INF002: Record created successfully with ID {0}.",
-                    Data = id
+                    Data = holiday
                 };
             }
             catch (Exception ex)

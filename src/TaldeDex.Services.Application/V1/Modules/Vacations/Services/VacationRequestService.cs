@@ -162,7 +162,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Vacations.Services
         /// <summary>
         /// Crea registros masivos de solicitudes de vacaciones.
         /// </summary>
-        public async Task<BaseResponse<IEnumerable<VacationRequestDTO>>> CreateMasiveAsync(IEnumerable<VacationMassiveDTO> vacationMassiveDTOs, SessionUserInfoDTO userInfoDTO)
+        public async Task<BaseResponse<IEnumerable<VacationRequestDTO>>> CreateMassiveAsync(IEnumerable<VacationMassiveDTO> vacationMassiveDTOs, SessionUserInfoDTO userInfoDTO)
         {
             try
             {
@@ -181,15 +181,15 @@ namespace TaldeDex.Services.Application.V1.Modules.Vacations.Services
                 var vacationDTOs = new List<VacationRequestDTO>();
                 // One timestamp is shared by every record in the batch, so all requests from one
                 // call carry the same audit, request and confirmation time.
-                var _dateNow = DateTime.Now;
+                var dateNow = DateTime.Now;
                 foreach (var dto in vacationMassiveDTOs)
                 {
                     // FirstOrDefault takes the first match, so when two employees share an
                     // identification under RelationId 1, only the first one in repository order
                     // gets the request.
-                    var _emmployeeById = employees.FirstOrDefault(x => x.Identification.Trim() == dto.EmployeeIdentification.Trim() && x.RelationId == 1);
+                    var employeeById = employees.FirstOrDefault(x => x.Identification.Trim() == dto.EmployeeIdentification.Trim() && x.RelationId == 1);
 
-                    if (_emmployeeById != null)
+                    if (employeeById != null)
                     {
                         // SendNotification decides the state of each record. When it is true, the
                         // request is stored pending ("N", Status false, mail flags false) and
@@ -198,18 +198,18 @@ namespace TaldeDex.Services.Application.V1.Modules.Vacations.Services
                         // true so that no notice is queued for it.
                         vacationDTOs.Add(new VacationRequestDTO
                         {
-                            EmployeeId = _emmployeeById.Id,
-                            ResponsibleEmployeeId = _emmployeeById.SupervisorId,
+                            EmployeeId = employeeById.Id,
+                            ResponsibleEmployeeId = employeeById.SupervisorId,
                             StartDate = dto.StartDate,
                             EndDate = dto.EndDate,
                             VacationDays = dto.VacationDays,
                             EnjoyedDays = dto.VacationDays,
                             ConfirmationUser = dto.SendNotification ? null : userInfoDTO.UserIdentification,
                             AuditUser = userInfoDTO.UserIdentification,
-                            ConfirmationDate = dto.SendNotification ? null : _dateNow,
-                            AuthorizationDate = dto.SendNotification ? null : _dateNow,
-                            AuditDate = _dateNow,
-                            RequestDate = _dateNow,
+                            ConfirmationDate = dto.SendNotification ? null : dateNow,
+                            AuthorizationDate = dto.SendNotification ? null : dateNow,
+                            AuditDate = dateNow,
+                            RequestDate = dateNow,
                             IsAuthorized = dto.SendNotification ? "N" : "S",
                             IsConfirmed = dto.SendNotification ? "N" : "S",
                             Status = dto.SendNotification ? false : true,
@@ -285,11 +285,11 @@ namespace TaldeDex.Services.Application.V1.Modules.Vacations.Services
                 vacationRequestDTO.RequestDate = DateTime.Now;
                 vacationRequestDTO.EnjoyedDays = vacationRequestDTO.VacationDays;
 
-                var _vacationRequestCreatedDTO = await _vacationRequestRepository.CreateAsync(vacationRequestDTO);
+                var vacationRequestCreatedDTO = await _vacationRequestRepository.CreateAsync(vacationRequestDTO);
 
                 // Id 0 is treated as a failed insert. In that case the repository's own StatusCode
                 // and Message are passed back instead of a generic error.
-                if (_vacationRequestCreatedDTO == null || _vacationRequestCreatedDTO?.Id == 0)
+                if (vacationRequestCreatedDTO == null || vacationRequestCreatedDTO?.Id == 0)
                 {
                     return new BaseResponse<VacationRequestDTO>
                     {
@@ -302,13 +302,13 @@ namespace TaldeDex.Services.Application.V1.Modules.Vacations.Services
 
                 // The notice is sent after the insert succeeds. If it throws, the catch block
                 // returns an error even though the request is already stored.
-                await CreateRequestNotification(userInfoDTO, _vacationRequestCreatedDTO);
+                await CreateRequestNotification(userInfoDTO, vacationRequestCreatedDTO);
                 return new BaseResponse<VacationRequestDTO>
                 {
                     Status = true,
                     StatusCode = MessageCode.CREATED,
-                    Message = $"INF002: Record created successfully with ID {_vacationRequestCreatedDTO.Id}.",
-                    Data = _vacationRequestCreatedDTO
+                    Message = $"INF002: Record created successfully with ID {vacationRequestCreatedDTO.Id}.",
+                    Data = vacationRequestCreatedDTO
                 };
             }
             catch (Exception ex)

@@ -28,14 +28,14 @@ namespace TaldeDex.Services.Application.V1.Modules.Vacations.Services
         {
             try
             {
-                var loginDetails = await _vacationRepository.GetVacationPeriodsAsync(identificationNumber);
-                if (loginDetails == null || !loginDetails.Any()) { return _errorHandlerService.HandleErrorResponse<IEnumerable<VacationPeriodDTO>>("NOT_FOUND", $"ERR006: No records found."); }
+                var vacationPeriods = await _vacationRepository.GetVacationPeriodsAsync(identificationNumber);
+                if (vacationPeriods == null || !vacationPeriods.Any()) { return _errorHandlerService.HandleErrorResponse<IEnumerable<VacationPeriodDTO>>("NOT_FOUND", $"ERR006: No records found."); }
                 return new BaseResponse<IEnumerable<VacationPeriodDTO>>
                 {
                     Status = true,
                     StatusCode = "SUCCESS",
                     Message = $"INF005: Record retrieved successfully with ID {identificationNumber}.",
-                    Data = loginDetails
+                    Data = vacationPeriods
                 };
             }
             catch (Exception ex)

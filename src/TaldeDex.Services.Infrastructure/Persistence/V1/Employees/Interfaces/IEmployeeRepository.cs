@@ -24,7 +24,7 @@ namespace TaldeDex.Services.Infrastructure.Persistence.V1.Employees.Interfaces
 
         Task<EmployeeDTO> GetByIdentificationAsync(string identification);
 
-        Task<EmployeeDTO> UpdateFisrtAccessPassword(int id, bool isFirstAccess, string password);
+        Task<EmployeeDTO> UpdateFirstAccessPassword(int id, bool isFirstAccess, string password);
 
     }
 }

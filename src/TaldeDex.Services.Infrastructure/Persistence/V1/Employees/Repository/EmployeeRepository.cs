@@ -116,7 +116,7 @@ public class EmployeeRepository : IEmployeeRepository
         }
     }
 
-    public async Task<EmployeeDTO?> UpdateFisrtAccessPassword(int id, bool isFirstAccess, string password)
+    public async Task<EmployeeDTO?> UpdateFirstAccessPassword(int id, bool isFirstAccess, string password)
     {
         try
         {
@@ -146,7 +146,7 @@ public class EmployeeRepository : IEmployeeRepository
         {
             StatusCode = "INTERNAL_SERVER_ERROR";
             Message = ex.Message;
-            _loggingService.LogError(ex, "ERR002: Error executing stored procedure: {0} with parameter {1}.", "UpdateFisrtAccessPassword", id);
+            _loggingService.LogError(ex, "ERR002: Error executing stored procedure: {0} with parameter {1}.", "UpdateFirstAccessPassword", id);
             return null;
         }
     }

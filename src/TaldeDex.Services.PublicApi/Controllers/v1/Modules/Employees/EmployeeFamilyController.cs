@@ -91,13 +91,13 @@ public class EmployeeFamilyController : ControllerBase
     /// <summary>
     /// Create a family member.
     /// </summary>
-    /// <param name="holiday">family request data.</param>
+    /// <param name="employeeFamily">family request data.</param>
     /// <returns>Return an IActionResult response.</returns>
     [MapToApiVersion("1.0")]
     [HttpPost]
-    public async Task<IActionResult> Create([FromBody] EmployeeFamilyDTO holiday)
+    public async Task<IActionResult> Create([FromBody] EmployeeFamilyDTO employeeFamily)
     {
-        if (holiday == null)
+        if (employeeFamily == null)
         {
             return BadRequest(new BaseResponse<EmployeeFamilyDTO>
             {
@@ -107,7 +107,7 @@ public class EmployeeFamilyController : ControllerBase
             });
         }
 
-        var response = await _familyService.CreateAsync(holiday);
+        var response = await _familyService.CreateAsync(employeeFamily);
         return CreatedAtAction(nameof(GetById), new { id = response.Data.Id }, response);
     }
 
@@ -115,13 +115,13 @@ public class EmployeeFamilyController : ControllerBase
     /// Update an existing family request.
     /// </summary>
     /// <param name="id">The ID of the family to update.</param>
-    /// <param name="holiday">Updated family request data.</param>
+    /// <param name="employeeFamily">Updated family request data.</param>
     /// <returns>Return an IActionResult response.</returns>
     [MapToApiVersion("1.0")]
     [HttpPut("{id}")]
-    public async Task<IActionResult> Update(int id, [FromBody] EmployeeFamilyDTO holiday)
+    public async Task<IActionResult> Update(int id, [FromBody] EmployeeFamilyDTO employeeFamily)
     {
-        if (holiday == null || holiday.Id != id)
+        if (employeeFamily == null || employeeFamily.Id != id)
         {
             return BadRequest(new BaseResponse<bool>
             {
@@ -131,7 +131,7 @@ public class EmployeeFamilyController : ControllerBase
             });
         }
 
-        var response = await _familyService.UpdateAsync(holiday);
+        var response = await _familyService.UpdateAsync(employeeFamily);
 
         return response.Status ? Ok(response) : NotFound(response);
     }

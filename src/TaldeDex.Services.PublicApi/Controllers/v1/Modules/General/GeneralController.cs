@@ -152,9 +152,9 @@ public class GeneralController : ControllerBase
     [Route("ConfigurationSettings")]
     public async Task<IActionResult> GetConfigurationSettingsAsync()
     {
-        var botResponse = await _generalService.GetConfigurationSettingsAsync();
+        var response = await _generalService.GetConfigurationSettingsAsync();
 
-        return botResponse.Status ? Ok(botResponse) : NotFound(botResponse);
+        return response.Status ? Ok(response) : NotFound(response);
     }
     #endregion
 }

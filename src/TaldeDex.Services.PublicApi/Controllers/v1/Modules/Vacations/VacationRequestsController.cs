@@ -156,7 +156,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1.Modules.Vacations
         [MapToApiVersion("1.0")]
         [HttpPost("massive")]
         [Authorize]
-        public async Task<IActionResult> CreateMasive([FromBody] IEnumerable<VacationMassiveDTO> vacationMassiveDTOs)
+        public async Task<IActionResult> CreateMassive([FromBody] IEnumerable<VacationMassiveDTO> vacationMassiveDTOs)
         {
             if (vacationMassiveDTOs is null || !vacationMassiveDTOs.Any())
                 return BadRequest(new BaseResponse<VacationRequestDTO>
@@ -179,7 +179,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1.Modules.Vacations
                 });
             }
             // Llamar al servicio de creación masiva
-            var response = await _vacationRequestService.CreateMasiveAsync(vacationMassiveDTOs, userInfo);
+            var response = await _vacationRequestService.CreateMassiveAsync(vacationMassiveDTOs, userInfo);
 
             // Validar respuesta del servicio
             return !response.Status ? BadRequest(response) : Ok(response);
