@@ -49,9 +49,7 @@ public class EmployeesController : ControllerBase
             });
         }
 
-        BaseResponse<EmployeeInfoDTO> employee;
-
-        employee = await _employeeService.GetEmployeeInfoAsync(identification);
+        var employee = await _employeeService.GetEmployeeInfoAsync(identification);
 
         return Ok(employee);
     }

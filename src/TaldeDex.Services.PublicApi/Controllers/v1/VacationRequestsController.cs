@@ -1,4 +1,3 @@
-using System.Net;
 using Asp.Versioning;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -24,8 +23,8 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
             ILoginService loginService)
         {
             _vacationRequestService = vacationRequestService ?? throw new ArgumentNullException(nameof(vacationRequestService));
-            _tokenService = tokenService ?? throw new System.ArgumentNullException(nameof(tokenService));
-            _loginService = loginService ?? throw new System.ArgumentNullException(nameof(loginService));
+            _tokenService = tokenService ?? throw new ArgumentNullException(nameof(tokenService));
+            _loginService = loginService ?? throw new ArgumentNullException(nameof(loginService));
         }
 
 
@@ -44,7 +43,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
 
             if (sessionInfo == null)
             {
-                return StatusCode((int)HttpStatusCode.Unauthorized, new BaseResponse<SessionUserInfoDTO>
+                return StatusCode(StatusCodes.Status401Unauthorized, new BaseResponse<SessionUserInfoDTO>
                 {
                     Status = false,
                     StatusCode = "UNAUTHORIZED",
@@ -71,7 +70,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
 
             if (sessionInfo == null)
             {
-                return StatusCode((int)HttpStatusCode.Unauthorized, new BaseResponse<SessionUserInfoDTO>
+                return StatusCode(StatusCodes.Status401Unauthorized, new BaseResponse<SessionUserInfoDTO>
                 {
                     Status = false,
                     StatusCode = "UNAUTHORIZED",
@@ -154,7 +153,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
 
             if (!sessionResult.Status)
             {
-                return StatusCode(sessionResult.StatusCode == "UNAUTHORIZED" ? 401 : 400, sessionResult);
+                return StatusCode(sessionResult.StatusCode == "UNAUTHORIZED" ? StatusCodes.Status401Unauthorized : StatusCodes.Status400BadRequest, sessionResult);
             }
 
             var result = await _vacationRequestService.CreateAsync(vacationRequestDTO, sessionResult.Data);
@@ -195,7 +194,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
 
             if (sessionInfo == null)
             {
-                return StatusCode((int)HttpStatusCode.Unauthorized, new BaseResponse<SessionUserInfoDTO>
+                return StatusCode(StatusCodes.Status401Unauthorized, new BaseResponse<SessionUserInfoDTO>
                 {
                     Status = false,
                     StatusCode = "UNAUTHORIZED",
@@ -246,7 +245,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
 
             if (!sessionResult.Status)
             {
-                return StatusCode(sessionResult.StatusCode == "UNAUTHORIZED" ? 401 : 400, sessionResult);
+                return StatusCode(sessionResult.StatusCode == "UNAUTHORIZED" ? StatusCodes.Status401Unauthorized : StatusCodes.Status400BadRequest, sessionResult);
             }
 
             /// actualiza el modelo con la info de la auditoria
@@ -286,7 +285,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
 
             if (!sessionResult.Status)
             {
-                return StatusCode(sessionResult.StatusCode == "UNAUTHORIZED" ? 401 : 400, sessionResult);
+                return StatusCode(sessionResult.StatusCode == "UNAUTHORIZED" ? StatusCodes.Status401Unauthorized : StatusCodes.Status400BadRequest, sessionResult);
             }
 
             var result = await _vacationRequestService.DeleteAsync(id);
@@ -366,7 +365,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
                     Exception = ex.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
         /// <summary>
@@ -387,7 +386,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
 
                 if (sessionInfo == null)
                 {
-                    return StatusCode((int)HttpStatusCode.Unauthorized,
+                    return StatusCode(StatusCodes.Status401Unauthorized,
                         new BaseResponse<SessionUserInfoDTO>
                         {
                             Status = false,
@@ -410,8 +409,8 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
                 }
 
                 var isApprove = approveRequestVacationDTO.Action == ActionToApprove.Approve;
-                var IsConfirmed = isApprove ? "S" : "R";
-                var Observation = isApprove ? $"APROBADO {sessionInfo.UserIdentification}" : approveRequestVacationDTO.Observation;
+                var isConfirmed = isApprove ? "S" : "R";
+                var observation = isApprove ? $"APROBADO {sessionInfo.UserIdentification}" : approveRequestVacationDTO.Observation;
                 var notProcessedIds = new List<int>();
 
                 foreach (var id in approveRequestVacationDTO.Ids)
@@ -424,7 +423,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
                         continue;
                     }
 
-                    var result = await _vacationRequestService.UpdateIsConfirmedAsync(id, IsConfirmed, Observation, sessionInfo.UserIdentification);
+                    var result = await _vacationRequestService.UpdateIsConfirmedAsync(id, isConfirmed, observation, sessionInfo.UserIdentification);
 
                     if (result.Status)
                     {
@@ -466,7 +465,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1
                     Exception = ex.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
     }

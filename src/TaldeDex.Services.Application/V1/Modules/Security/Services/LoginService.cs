@@ -53,8 +53,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
             try
             {
                 var isFirstAccess = await _employeeService.ValidateIsFirstAccess(username);
-                if (isFirstAccess != null){ }
-                else { return _errorHandlerService.HandleErrorResponse<LoginResponseDTO>("NOT_FOUND", $"ERR006: No records found."); }
+                if (isFirstAccess == null) { return _errorHandlerService.HandleErrorResponse<LoginResponseDTO>("NOT_FOUND", $"ERR006: No records found."); }
 
                 /* Validar si es el primer acceso */
                 if (isFirstAccess.Data) { return _errorHandlerService.HandleErrorResponse<LoginResponseDTO>("RESET_PASSWORD", isFirstAccess.Message); }
@@ -114,8 +113,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
             try
             {
                 var isFirstAccess = await _employeeService.ValidateIsFirstAccess(username);
-                if (isFirstAccess != null) { }
-                else { return _errorHandlerService.HandleErrorResponse<LoginResponseDTO>("NOT_FOUND", $"ERR006: No records found."); }
+                if (isFirstAccess == null) { return _errorHandlerService.HandleErrorResponse<LoginResponseDTO>("NOT_FOUND", $"ERR006: No records found."); }
 
                 /* Validar si es el primer acceso */
                 if (isFirstAccess.Data) { return _errorHandlerService.HandleErrorResponse<LoginResponseDTO>("RESET_PASSWORD", isFirstAccess.Message); }
@@ -157,9 +155,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
 
                 string token = await _tokenService.GenerateApprovalToken(employee.Data.Id, 0, "ResetPassword", employee.Data.Identification, "Security");
 
-                /// <summary>
-                /// Preparar el valor del parámetro
-                /// </summary>
+                // Preparar el valor del parámetro
                 var resetPasswordEmail = new PasswordResetNotificationDTO()
                 {
                     ModelId = employee.Data.Id,

@@ -202,7 +202,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
                 return new BaseResponse<TokenInformationDTO>
                 {
                     StatusCode = timeRemaining.TotalSeconds > 0 ? "SUCCESS" : "INVALID_TOKEN",
-                    Status = timeRemaining.TotalSeconds > 0 ? true : false,
+                    Status = timeRemaining.TotalSeconds > 0,
                     Message = timeRemaining.TotalSeconds > 0 ? "INF008: El token válido" : "ERR014: El token no es válido.",
                     Data = new TokenInformationDTO
                     {
@@ -230,9 +230,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
         /// <returns>Detalles del Token Persistence.</returns>
         public async Task<SecurityTokensDTO?> GetTokenPersintence(string token)
         {
-            var persistent = await _securityTokenRepository.GetByTokenAsync(token);
-            if (persistent == null) { return null; }
-            return persistent;
+            return await _securityTokenRepository.GetByTokenAsync(token);
         }
 
         /// <summary>
@@ -246,8 +244,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
                 var persistent = await _securityTokenRepository.GetByTokenAsync(token);
                 if (persistent == null) { return false; }
                 persistent.IsUsed = isUsed; persistent.IsValid = false;
-                var isUpdate = await _securityTokenRepository.UpdateAsync(persistent);
-                return isUpdate;
+                return await _securityTokenRepository.UpdateAsync(persistent);
             }
             catch (Exception ex)
             {
@@ -265,8 +262,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Services
         {
             try
             {
-                var isComplete = await _securityTokenRepository.DisableTokenByModelsAsync(Model, ModelId);
-                return isComplete;
+                return await _securityTokenRepository.DisableTokenByModelsAsync(Model, ModelId);
             }
             catch (Exception ex)
             {

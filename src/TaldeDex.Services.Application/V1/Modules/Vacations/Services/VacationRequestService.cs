@@ -212,10 +212,10 @@ namespace TaldeDex.Services.Application.V1.Modules.Vacations.Services
                             RequestDate = dateNow,
                             IsAuthorized = dto.SendNotification ? "N" : "S",
                             IsConfirmed = dto.SendNotification ? "N" : "S",
-                            Status = dto.SendNotification ? false : true,
+                            Status = !dto.SendNotification,
                             IsVacation = true,
-                            IsConfirmationMailSent = dto.SendNotification ? false : true,
-                            IsMailSent = dto.SendNotification ? false : true,
+                            IsConfirmationMailSent = !dto.SendNotification,
+                            IsMailSent = !dto.SendNotification,
                             ConfirmationObservation = dto.SendNotification ? "" : "REGISTRADO SIN APROBACIÓN",
                         });
                     }
@@ -350,7 +350,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Vacations.Services
                     DaysEarned = vacationItem.EarnedDays,
                     DaysEarnedBySeniority = vacationItem.AdditionalDays,
                     TotalVacationDays = vacationItem.TotalVacationDays,
-                    UsedDays = (decimal)vacationItem.UsedDays
+                    UsedDays = vacationItem.UsedDays
                 });
             }
 

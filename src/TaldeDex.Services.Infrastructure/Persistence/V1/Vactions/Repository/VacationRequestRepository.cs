@@ -251,7 +251,6 @@ namespace TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Repository
                 foreach (var entity in entities)
                 {
                     await _context.Entry(entity).ReloadAsync();
-                    var id = entity.Id;
                     // The slip procedure needs the key the database assigned, so it can only run
                     // after SaveChangesAsync. Its bool result is ignored, since
                     // InsertAdvanceVacationSlipAsync logs and returns false instead of throwing.
@@ -314,8 +313,8 @@ namespace TaldeDex.Services.Infrastructure.Persistence.V1.Vactions.Repository
                 existingEntity.ConfirmationObservation = observation;
                 // "R" is the only value that clears Status and IsVacation; every other
                 // confirmation value sets both to true.
-                existingEntity.Status = isConfirm == "R" ? false : true;
-                existingEntity.IsVacation = isConfirm == "R" ? false : true;
+                existingEntity.Status = isConfirm != "R";
+                existingEntity.IsVacation = isConfirm != "R";
                 existingEntity.IsConfirmationMailSent = true;
                 existingEntity.IsMailSent = true;
                 // DateTime.Now gives server local time, so these three dates follow the host's

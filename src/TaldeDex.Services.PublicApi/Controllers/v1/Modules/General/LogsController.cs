@@ -137,7 +137,7 @@ public class LogsController : ControllerBase
             response.StatusCode = "INTERNAL_SERVER_ERROR";
             response.Message = "ERR007: Execute service Error.";
 
-            return StatusCode(500, response);
+            return StatusCode(StatusCodes.Status500InternalServerError, response);
         }
     }
 }

@@ -312,7 +312,7 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1.Modules.Vacations
 
                 if (response.Data == null || response.Data.Id == 0)
                 {
-                    // 🔹 Si `UpdateIsConfirmedAsync` falla → Retornar BadRequest 400
+                    // Si `UpdateIsConfirmedAsync` falla → Retornar BadRequest 400
                     return BadRequest(response);
                 }
 
@@ -371,8 +371,8 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1.Modules.Vacations
                 }
 
                 var isApprove = approveRequestVacationDTO.Action == ActionToApprove.Approve;
-                var IsConfirmed = isApprove ? "S" : "R";
-                var Observation = isApprove ? $"APROBADO {sessionInfo.UserIdentification}" : approveRequestVacationDTO.Observation;
+                var isConfirmed = isApprove ? "S" : "R";
+                var observation = isApprove ? $"APROBADO {sessionInfo.UserIdentification}" : approveRequestVacationDTO.Observation;
                 var notProcessedIds = new List<int>();
 
 
@@ -389,8 +389,8 @@ namespace TaldeDex.Services.PublicApi.Controllers.v1.Modules.Vacations
                     // Actualizar el estado de la solicitud de vacaciones
                     var updateResponse = await _vacationRequestService.UpdateIsConfirmedAsync(
                         id, 
-                        IsConfirmed,
-                        Observation,
+                        isConfirmed,
+                        observation,
                         sessionInfo.UserIdentification);
                     if (updateResponse.Status)
                         await _tokenService.InvalidateTokenByModel("BoletaVacaciones", id);
