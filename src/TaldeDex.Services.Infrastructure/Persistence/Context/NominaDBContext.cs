@@ -18,7 +18,7 @@ namespace TaldeDex.Services.Infrastructure.Persistence.Context
         // Configuration interfaz utilizada para obtener configuraciones en clases que no admiten la inyección de dependencias mediante parámetros en los constructores.
         protected readonly IConfiguration Configuration;
         /// <summary>
-        /// Kept for use by the context but not read in the code shown.
+        /// Held by the context, which does not read it.
         /// </summary>
         private readonly ILoggingService _loggingService;
 

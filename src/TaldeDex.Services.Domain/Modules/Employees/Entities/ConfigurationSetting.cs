@@ -23,7 +23,7 @@ namespace TaldeDex.Services.Domain.Modules.Employees.Entities
         public string? Value { get; set; }
 
         /// <summary>
-        /// Appears to group settings by the field they apply to; filter on it when listing options.
+        /// Groups settings by the field they apply to; filter on it when listing options.
         /// </summary>
         [Column("ColumnaConfiguracion")]
         public string? Column { get; set; }

@@ -1,11 +1,9 @@
 using TaldeDex.Services.Domain.Modules.Employees.DTO;
-using System.Text.Json.Serialization;
 
 namespace TaldeDex.Services.Domain.Modules.Security.DTO
 {
     /// <summary>
-    /// Employee fields plus credentials and role. The System.Text.Json using has no effect here,
-    /// because no attribute is applied.
+    /// Employee fields plus credentials and role.
     /// </summary>
     public class UserNominaDTO : BaseEmployeeDTO
     {

@@ -23,7 +23,7 @@ namespace TaldeDex.Services.Application.V1.Modules.Security.Interface
         Task<string> GenerateApprovalToken(int requestId, int userIdApproval, string action, string userApproval, string ModelName = "BoletaVacaciones");
 
         /// <summary>
-        /// Returns null instead of throwing when the token cannot be validated.
+        /// Throws when the token cannot be validated.
         /// </summary>
         ClaimsPrincipal? ValidateToken(string token);
         /// <summary>

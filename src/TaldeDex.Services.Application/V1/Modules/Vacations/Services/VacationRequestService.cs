@@ -333,8 +333,8 @@ namespace TaldeDex.Services.Application.V1.Modules.Vacations.Services
             var employeeInfo = await _employeeRepository.GetEmployeeInfoAsync(userInfoDTO.UserIdentification);
             var detailVacations = await _vacationRequestRepository.GetVacationPeriodsAsync(userInfoDTO.UserIdentification);
             decimal totalAvailableDays = 0;
-            // The current request Id is passed along, presumably so that the pending total can
-            // leave this request out.
+            // The current request Id is passed along so that the pending total leaves this
+            // request out.
             var totalDaysPending = await _vacationRequestRepository.GetTotalDaysPendingAsync(employeeInfo.EmployeeId, vacationRequestDTO.Id);
             var detailVacationNotification = new List<DetailVacationNotificationEmailDTO>();
 

@@ -9,8 +9,7 @@ namespace TaldeDex.Services.Infrastructure.Persistence.V1.Security.Interfaces
     public interface IUserNominaRepository
     {
         /// <summary>
-        /// Returns null when no user matches the identification. The DTO comes from the V2 domain
-        /// namespace.
+        /// Returns null when no user matches the identification.
         /// </summary>
         Task<UserNominaDTO?> GetByIdentificationAsync(string identification);
     }
